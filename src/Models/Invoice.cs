@@ -99,10 +99,10 @@ namespace Resto.Front.Api.NonfiscalInvoicesPrintingPlugin.Models
 				date = DateTime.Now;
 			}
 
-			// Only ZwrotDebetowy maps to Debit; every other value, including future enum members,
-			// becomes Credit.
+			// Only ZwrotDebetowy maps to NIP; every other value, including future enum members,
+			// becomes Invoice.
 			var type = chequeTask.EInvoiceType == EInvoiceType.ZwrotDebetowy ?
-				InvoiceType.Debit : InvoiceType.Credit;
+				InvoiceType.NIP : InvoiceType.Invoice;
 
 			// Lines come from the sale rows; invoiceData is dereferenced here, so the later
 			// null-conditional checks never see null.

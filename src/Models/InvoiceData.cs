@@ -167,8 +167,8 @@ namespace Resto.Front.Api.NonfiscalInvoicesPrintingPlugin.Models
 				return string.Empty;
 			}
 
-			// Parts are joined country first and street last, each followed by ", ", so a
-			// non-empty result ends with a trailing separator.
+			// Parts are joined country first and street last, each followed by ", "; the
+			// trailing separator is dropped at the end.
 			var stringBuilder = new StringBuilder();
 
 			if (!string.IsNullOrWhiteSpace(buyer.FullAddressCountry))
@@ -200,6 +200,10 @@ namespace Resto.Front.Api.NonfiscalInvoicesPrintingPlugin.Models
 			{
 				stringBuilder.Append(buyer.FullAddressStreet);
 				stringBuilder.Append(", ");
+			}
+			if (stringBuilder.Length > 0)
+			{
+				stringBuilder.Length -= 2;
 			}
 
 			return stringBuilder.ToString();

@@ -45,8 +45,7 @@ namespace Resto.Front.Api.NonfiscalInvoicesPrintingPlugin.Models
 		public virtual Invoice Invoice { get; set; }
 
 		/// <summary>
-		/// Price here holds the row's Sum, so Total multiplies quantity by a value that may already
-		/// be a line total.
+		/// Price is the unit price, so Total multiplies quantity by it.
 		/// </summary>
 		internal static InvoiceLine Create(string itemName, int quantity, decimal price) =>
 			new(itemName, quantity, price);
@@ -58,9 +57,9 @@ namespace Resto.Front.Api.NonfiscalInvoicesPrintingPlugin.Models
 			foreach (var sale in sales)
 			{
 				// Amount is truncated toward zero by the int cast: 1.5 becomes 1 and 0.5 becomes
-				// 0; null becomes 0.
+				// 0; null becomes 0. The unit price is Sum / Amount, 0 when either is null.
 				invoiceLines.Add(Create(sale.Name ?? string.Empty, (int)sale.Amount.GetValueOrDefault(),
-					sale.Sum.GetValueOrDefault()));
+					(sale.Sum / sale.Amount).GetValueOrDefault()));
 			}
 
 			return invoiceLines;

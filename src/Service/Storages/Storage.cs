@@ -50,7 +50,7 @@ namespace Resto.Front.Api.NonfiscalInvoicesPrintingPlugin.Service.Storages
                 {
                     // Lines are loaded eagerly because the context is disposed before callers read
                     // them; AsNoTracking returns detached entities.
-                    var query = pluginDbContext.Invoices.Include(nameof(Invoice.Lines))
+                    IQueryable<Invoice> query = pluginDbContext.Invoices.Include(nameof(Invoice.Lines))
                                                         .AsNoTracking();
 
                     // An empty table yields an empty array.
@@ -60,11 +60,12 @@ namespace Resto.Front.Api.NonfiscalInvoicesPrintingPlugin.Service.Storages
                     }
 
                     // Keeps the whole last day: a periodTo of 15:30 on some day becomes midnight
-                    // at the start of the next day, and the filter below uses less-than.
+                    // at the start of the next day, and the filter below uses less-than. The period
+                    // starts at midnight of periodFrom's day.
                     var periodToExclusive = periodTo.Date.AddDays(1);
-                    var periodFromExclusive = periodFrom.Date.AddDays(-1);
+                    var periodFromInclusive = periodFrom.Date;
 
-                    query = query.Where(x => x.Date >= periodFromExclusive && x.Date < periodToExclusive);
+                    query = query.Where(x => x.Date >= periodFromInclusive && x.Date < periodToExclusive);
 
                     // A null or empty number means no filter on number.
                     if (!string.IsNullOrEmpty(number))
