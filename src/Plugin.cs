@@ -21,8 +21,12 @@ namespace Resto.Front.Api.NonfiscalInvoicesPrintingPlugin
             var pluginContext = new PluginContextWrapper();
             var settingsService = new SettingsService(Path.Combine(PluginContext.Integration.GetConfigsDirectoryPath(), "settings.json"));
             var storage = new Storage(pluginContext);
+            var listener = new MainTerminalListener(storage);
             var operations = PluginContext.Operations;
 
+            _subscriptions.Add(operations.RegisterExternalOperation(ServiceName, nameof(listener.GetInvoiceById), listener.GetInvoiceById));
+            _subscriptions.Add(operations.RegisterExternalOperation(ServiceName, nameof(listener.GetInvoices), listener.GetInvoices));
+            _subscriptions.Add(operations.RegisterExternalOperation(ServiceName, nameof(listener.SaveInvoice), listener.SaveInvoice));
             _subscriptions.Add(operations.RegisterChequeTaskProcessor(new ChequeTaskProcessor(pluginContext, settingsService, storage)));
         }
 

@@ -1,9 +1,12 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text;
 using FrontHost;
+using Newtonsoft.Json;
 using Resto.Front.Api.NonfiscalInvoicesPrintingPlugin;
 using Resto.Front.Api.NonfiscalInvoicesPrintingPlugin.Enums;
+using Resto.Front.Api.NonfiscalInvoicesPrintingPlugin.Models;
 using Xunit;
 
 namespace NonfiscalInvoicesPrintingPlugin.Tests
@@ -11,6 +14,8 @@ namespace NonfiscalInvoicesPrintingPlugin.Tests
     public class PluginTests
     {
         private readonly StorageTests _storage = new();
+        private string Call(string operation, object request) => Encoding.UTF8.GetString(
+            _storage.Host.CallExternalOperation(0, Plugin.ServiceName, operation, Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(request))));
 
         [DbFact]
         public void ChequeIsPrintedAsInvoiceAndStored()
@@ -29,6 +34,20 @@ namespace NonfiscalInvoicesPrintingPlugin.Tests
 
             var stored = _storage.Storage.GetInvoices(cheque.OperationTime, cheque.OperationTime, $"FV/2024/{cheque.BillNumber}", InvoiceType.Invoice).Single();
             Assert.Equal([24.6m, 10m], stored.Lines.Select(l => l.Total).OrderByDescending(x => x));
+        }
+
+        [DbFact]
+        public void ExternalOperationsSaveAndFindInvoices()
+        {
+            using var plugin = new Plugin();
+            var invoice = _storage.Save(new DateTime(2031, 5, 6), InvoiceType.NIP);
+            var copyId = int.Parse(Call("SaveInvoice", JsonConvert.DeserializeObject<Invoice>(Call("GetInvoiceById", invoice.Id))));
+
+            var found = JsonConvert.DeserializeObject<Invoice[]>(Call("GetInvoices",
+                new { PeriodFrom = invoice.Date, PeriodTo = invoice.Date, invoice.Number, Type = "NIP" }));
+            Assert.Equal([invoice.Id, copyId], found.Select(x => x.Id));
+            Assert.Equal(6m, found[1].Lines.Single().Total);
+            Assert.Equal("null", Call("GetInvoiceById", -1));
         }
 
     }
