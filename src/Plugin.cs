@@ -28,6 +28,8 @@ namespace Resto.Front.Api.NonfiscalInvoicesPrintingPlugin
             _subscriptions.Add(operations.RegisterExternalOperation(ServiceName, nameof(listener.GetInvoices), listener.GetInvoices));
             _subscriptions.Add(operations.RegisterExternalOperation(ServiceName, nameof(listener.SaveInvoice), listener.SaveInvoice));
             _subscriptions.Add(operations.RegisterChequeTaskProcessor(new ChequeTaskProcessor(pluginContext, settingsService, storage)));
+            _subscriptions.Add(operations.AddButtonToPluginsMenu("Non-fiscal invoices",
+                x => new InvoiceDialogService(storage, x.printer).ShowDialog()));
         }
 
         public void Dispose()

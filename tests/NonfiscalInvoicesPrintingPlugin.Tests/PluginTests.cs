@@ -4,16 +4,23 @@ using System.Linq;
 using System.Text;
 using FrontHost;
 using Newtonsoft.Json;
+using Resto.Front.Api;
+using Resto.Front.Api.Data.Print;
 using Resto.Front.Api.NonfiscalInvoicesPrintingPlugin;
 using Resto.Front.Api.NonfiscalInvoicesPrintingPlugin.Enums;
 using Resto.Front.Api.NonfiscalInvoicesPrintingPlugin.Models;
+using Resto.Front.Api.NonfiscalInvoicesPrintingPlugin.ViewModels;
 using Xunit;
 
 namespace NonfiscalInvoicesPrintingPlugin.Tests
 {
-    public class PluginTests
+    public class PluginTests : IReceiptPrinter
     {
         private readonly StorageTests _storage = new();
+        private string _printed;
+
+        public void Print(ReceiptSlip slip) => _printed = slip.Doc.ToString();
+
         private string Call(string operation, object request) => Encoding.UTF8.GetString(
             _storage.Host.CallExternalOperation(0, Plugin.ServiceName, operation, Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(request))));
 
@@ -50,5 +57,30 @@ namespace NonfiscalInvoicesPrintingPlugin.Tests
             Assert.Equal("null", Call("GetInvoiceById", -1));
         }
 
+        [DbFact]
+        public void ViewModelFindsPrintsAndUploadsInvoices()
+        {
+            using var plugin = new Plugin();
+            var invoice = _storage.Save(DateTime.Today.AddHours(1));
+            var viewModel = new InvoiceViewModel(_storage.Storage, this) { SearchText = invoice.Number, SelectedOrderType = "NIP" };
+            viewModel.SelectInvoiceCommand.Execute(null);
+            Assert.Empty(viewModel.Invoices);
+            Assert.False(viewModel.PrintCommand.CanExecute(null) || viewModel.UploadCommand.CanExecute(null));
+
+            viewModel.SelectedOrderType = "All";
+            viewModel.SelectInvoiceCommand.Execute(null);
+            viewModel.SelectedInvoice = viewModel.Invoices.Single();
+            Assert.Equal(6m, viewModel.SelectedInvoiceTotal);
+            viewModel.PrintCommand.Execute(null);
+            Assert.Equal("<doc>Tea</doc>", _printed);
+            viewModel.UploadCommand.Execute(null);
+            viewModel.SelectInvoiceCommand.Execute(null);
+            Assert.Equal(2, viewModel.Invoices.Count);
+
+            var closed = false;
+            viewModel.RequestClose += (sender, e) => closed = true;
+            viewModel.ClosedCommand.Execute(null);
+            Assert.True(closed);
+        }
     }
 }
