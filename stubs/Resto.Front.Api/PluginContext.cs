@@ -32,9 +32,15 @@ namespace Resto.Front.Api
         ITerminalsGroup GetHostTerminalsGroup();
     }
 
-    public interface IChequeTaskProcessor { BeforeDoCheckActionResult BeforeDoCheckAction(ChequeTask chequeTask, ICashRegisterInfo device, CashRegisterChequeExtensions chequeExtensions, IViewManager viewManager); }
+    public interface IChequeTaskProcessor
+    {
+        BeforeDoCheckActionResult BeforeDoCheckAction(ChequeTask chequeTask, ICashRegisterInfo device, CashRegisterChequeExtensions chequeExtensions, IViewManager viewManager);
+    }
 
-    public sealed class BeforeDoCheckActionResult { public System.Collections.Generic.List<Document> AfterCheque { get; set; } }
+    public sealed class BeforeDoCheckActionResult
+    {
+        public System.Collections.Generic.List<Document> AfterCheque { get; set; }
+    }
 
     public sealed class CashRegisterChequeExtensions { }
 
