@@ -14,7 +14,7 @@ namespace Resto.Front.Api.NonfiscalInvoicesPrintingPlugin.Models
 		public string ItemName { get; set; } = string.Empty;
 
 		[JsonConstructor]
-		private InvoiceLine(string itemName, int quantity, decimal price)
+		private InvoiceLine(string itemName, decimal quantity, decimal price)
 		{
 			ItemName = itemName;
 			Quantity = quantity;
@@ -29,7 +29,7 @@ namespace Resto.Front.Api.NonfiscalInvoicesPrintingPlugin.Models
 		public int Id { get; set; }
 
 		[JsonProperty("Quantity")]
-		public int Quantity { get; set; }
+		public decimal Quantity { get; set; }
 
 		[JsonProperty("Price")]
 		public decimal Price { get; set; }
@@ -47,7 +47,7 @@ namespace Resto.Front.Api.NonfiscalInvoicesPrintingPlugin.Models
 		/// <summary>
 		/// Price is the unit price, so Total multiplies quantity by it.
 		/// </summary>
-		internal static InvoiceLine Create(string itemName, int quantity, decimal price) =>
+		internal static InvoiceLine Create(string itemName, decimal quantity, decimal price) =>
 			new(itemName, quantity, price);
 
 		internal static List<InvoiceLine> Create(IReadOnlyList<InvoiceSaleRow> sales)
@@ -56,9 +56,9 @@ namespace Resto.Front.Api.NonfiscalInvoicesPrintingPlugin.Models
 
 			foreach (var sale in sales)
 			{
-				// Amount is truncated toward zero by the int cast: 1.5 becomes 1 and 0.5 becomes
-				// 0; null becomes 0. The unit price is Sum / Amount, 0 when either is null.
-				invoiceLines.Add(Create(sale.Name ?? string.Empty, (int)sale.Amount.GetValueOrDefault(),
+				// A fractional amount such as 0.5 of a weighed item is kept; null becomes 0. The
+				// unit price is Sum / Amount, 0 when either is null.
+				invoiceLines.Add(Create(sale.Name ?? string.Empty, sale.Amount.GetValueOrDefault(),
 					(sale.Sum / sale.Amount).GetValueOrDefault()));
 			}
 

@@ -19,7 +19,7 @@ namespace NonfiscalInvoicesPrintingPlugin.Tests
 
         internal static ChequeTask Cheque(OrganizationDetailsInfo customer) => new()
         {
-            Sales = [new() { Name = "Coffee", Amount = 2, Sum = 24.6m, Vat = 23, IsTaxable = true }, new() { Name = "Cake", Amount = 1, Sum = 10m }],
+            Sales = [new() { Name = "Coffee", Amount = 2, Sum = 24.6m, Vat = 23, IsTaxable = true }, new() { Name = "Cake", Amount = 0.5m, Sum = 10m }],
             CardPayments = [new() { Name = "Card" }],
             CashPayments = [new() { Name = "Cash" }],
             CustomerDetailsInfo = customer,
@@ -49,7 +49,7 @@ namespace NonfiscalInvoicesPrintingPlugin.Tests
             var cheque = Cheque(null);
             var invoice = Invoice.Create(From(null), new Document(), cheque);
             Assert.Equal(InvoiceType.Invoice, invoice.Type);
-            Assert.Equal([(2, 12.3m, 24.6m), (1, 10m, 10m)], invoice.Lines.Select(l => (l.Quantity, l.Price, l.Total)));
+            Assert.Equal([(2, 12.3m, 24.6m), (0.5m, 20m, 10m)], invoice.Lines.Select(l => (l.Quantity, l.Price, l.Total)));
 
             cheque.EInvoiceType = EInvoiceType.ZwrotDebetowy;
             Assert.Equal(InvoiceType.NIP, Invoice.Create(From(null), new Document(), cheque).Type);

@@ -21,7 +21,7 @@ namespace Resto.Front.Api.NonfiscalInvoicesPrintingPlugin.Service.Storages
         private const string Schema =
             "CREATE TABLE IF NOT EXISTS Invoices (Id INTEGER PRIMARY KEY AUTOINCREMENT, Number TEXT, OrderNumber TEXT, OrganizationName TEXT, " +
             "Address TEXT, Account TEXT, SellerNip TEXT, Document TEXT, Type INTEGER NOT NULL, Date DATETIME NOT NULL);" +
-            "CREATE TABLE IF NOT EXISTS InvoiceLines (Id INTEGER PRIMARY KEY AUTOINCREMENT, ItemName TEXT, Quantity INTEGER NOT NULL, " +
+            "CREATE TABLE IF NOT EXISTS InvoiceLines (Id INTEGER PRIMARY KEY AUTOINCREMENT, ItemName TEXT, Quantity DECIMAL NOT NULL, " +
             "Price DECIMAL NOT NULL, InvoiceId INTEGER NOT NULL REFERENCES Invoices (Id) ON DELETE CASCADE);" +
             "CREATE INDEX IF NOT EXISTS IX_Invoice_Date ON Invoices (Date);";
 
