@@ -8,7 +8,7 @@ namespace Resto.Front.Api.NonfiscalInvoicesPrintingPlugin.Enums
     /// Serialized as the member name string, so renaming a member changes the JSON wire value.
     /// </summary>
     [JsonConverter(typeof(StringEnumConverter))]
-    public enum InvoiceType : int
+    public enum InvoiceType
     {
         [EnumMember(Value = nameof(Invoice))]
         Invoice,

@@ -160,7 +160,7 @@ namespace Resto.Front.Api.NonfiscalInvoicesPrintingPlugin.Models
 				);
 		}
 
-		private static string GetAddress(OrganizationDetailsInfo? buyer)
+		private static string GetAddress(OrganizationDetailsInfo buyer)
 		{
 			if (buyer is null)
 			{

@@ -17,7 +17,7 @@ namespace Resto.Front.Api.NonfiscalInvoicesPrintingPlugin.Models
 		/// <summary>
 		/// May return null, for example when data is the literal "null".
 		/// </summary>
-		public static VerifierState? DeserializeState(string data)
+		public static VerifierState DeserializeState(string data)
 		{
 			return JsonConvert.DeserializeObject<VerifierState>(data);
 		}
