@@ -107,11 +107,10 @@ namespace Resto.Front.Api.NonfiscalInvoicesPrintingPlugin.Models
 			// Lines come from the sale rows; invoiceData is dereferenced here, so the later
 			// null-conditional checks never see null.
 			var lines = InvoiceLine.Create(invoiceData.Sales);
-			var sellerNip = invoiceData.SellerNip;
 
 			return new Invoice(invoiceData.InvoiceNumber, type, chequeTask.OrderNumber.ToString() ?? string.Empty, invoiceData?.BuyerName ?? string.Empty,
 				invoiceData?.BuyerAddress ?? string.Empty, invoiceData?.BuyerCode ?? string.Empty,
-				sellerNip, documentText,
+				invoiceData.SellerNip, documentText,
 				date, lines);
 		}
 	}

@@ -106,10 +106,9 @@ namespace Resto.Front.Api.NonfiscalInvoicesPrintingPlugin.Models
 			// Net sum backs VAT out of gross per taxable row: 123 gross at Vat 23 gives 123 / 1.23
 			// = 100 net. Rows with a null Sum or Vat yield null and Sum skips them; null overall
 			// becomes 0.
-			var sum = chequeTask.Sales.Sum(s =>
+			var totalNetto = chequeTask.Sales.Sum(s =>
 			{
-				var netValue = 1;
-				return s.IsTaxable ? s.Sum / (netValue + (s.Vat / 100)) : s.Sum;
+				return s.IsTaxable ? s.Sum / (1 + (s.Vat / 100)) : s.Sum;
 			}) ?? 0;
 
 			var customerDetailsInfo = chequeTask.CustomerDetailsInfo;
@@ -120,15 +119,9 @@ namespace Resto.Front.Api.NonfiscalInvoicesPrintingPlugin.Models
 			// digits.
 			var invoiceNumber = $"{settingsService.InvoicePrefix}/{chequeTask.OperationTime:yyyy}/{chequeTask.BillNumber:D4}";
 
-			var sellerName = settingsService.SellerName;
-			var sellerAddress = settingsService.SellerAddress;
-			var sellerNip = settingsService.SellerNip;
-
-			decimal totalBrutto = chequeTask.ResultSum;
-			decimal totalNetto = sum;
 			// VAT is the remainder of gross minus computed net, so it absorbs any rounding
 			// difference.
-			decimal totalVat = chequeTask.ResultSum - sum;
+			decimal totalVat = chequeTask.ResultSum - totalNetto;
 
 			var sales = chequeTask.Sales.Select(s =>
 			{
@@ -145,17 +138,15 @@ namespace Resto.Front.Api.NonfiscalInvoicesPrintingPlugin.Models
 				return new InvoicePaymentRow(p.Name, p.Sum);
 			})).ToList();
 
-			var cashierName = chequeTask.CashierName;
-
 			return new InvoiceData(
 				date, invoiceNumber, isoName,
-				sellerName, sellerAddress, sellerNip,
+				settingsService.SellerName, settingsService.SellerAddress, settingsService.SellerNip,
 				buyerName: customerDetailsInfo?.Name ?? string.Empty,
 				buyerAddress: !string.IsNullOrWhiteSpace(customerDetailsInfo?.Address) ? (customerDetailsInfo?.Address ?? string.Empty) : buyerAddress,
 				!string.IsNullOrEmpty(customerDetailsInfo?.Code) ? (customerDetailsInfo?.Code ?? string.Empty) : nip,
-				totalBrutto, totalNetto, totalVat,
+				chequeTask.ResultSum, totalNetto, totalVat,
 				sales, payments,
-				cashierName,
+				chequeTask.CashierName,
 				[.. settingsService.AdditionalInfoAtBottom]
 				);
 		}
