@@ -5,11 +5,11 @@ namespace Resto.Front.Api.NonfiscalInvoicesPrintingPlugin.Interfaces
     internal interface IMainTerminalListener
     {
         /// <summary>
-        /// Each handler takes the raw message bytes with its type, id and guid, and returns the
-        /// reply as bytes.
+        /// Each handler takes the request bytes with the calling plug-in and terminal, and returns
+        /// the reply as bytes.
         /// </summary>
-        byte[] GetInvoiceById((byte[] message, string messageType, int id, Guid guid) args);
-        byte[] GetInvoices((byte[] message, string messageType, int id, Guid guid) args);
-        byte[] SaveInvoice((byte[] message, string messageType, int id, Guid guid) args);
+        byte[] GetInvoiceById((byte[] request, string callerPluginName, int callerPluginModuleId, Guid callerTerminalId) args);
+        byte[] GetInvoices((byte[] request, string callerPluginName, int callerPluginModuleId, Guid callerTerminalId) args);
+        byte[] SaveInvoice((byte[] request, string callerPluginName, int callerPluginModuleId, Guid callerTerminalId) args);
     }
 }

@@ -20,19 +20,19 @@ namespace Resto.Front.Api.NonfiscalInvoicesPrintingPlugin.Service
             _storage = storage;
         }
 
-        public byte[] GetInvoiceById((byte[] message, string messageType, int id, Guid guid) args) =>
-            ToMessage(_storage.GetInvoiceById(FromMessage<int>(args.message)));
+        public byte[] GetInvoiceById((byte[] request, string callerPluginName, int callerPluginModuleId, Guid callerTerminalId) args) =>
+            ToMessage(_storage.GetInvoiceById(FromMessage<int>(args.request)));
 
-        public byte[] GetInvoices((byte[] message, string messageType, int id, Guid guid) args)
+        public byte[] GetInvoices((byte[] request, string callerPluginName, int callerPluginModuleId, Guid callerTerminalId) args)
         {
-            var query = FromMessage<JObject>(args.message);
+            var query = FromMessage<JObject>(args.request);
             return ToMessage(_storage.GetInvoices((DateTime)query["PeriodFrom"], (DateTime)query["PeriodTo"],
                 (string)query["Number"], query["Type"].ToObject<InvoiceType>()));
         }
 
-        public byte[] SaveInvoice((byte[] message, string messageType, int id, Guid guid) args)
+        public byte[] SaveInvoice((byte[] request, string callerPluginName, int callerPluginModuleId, Guid callerTerminalId) args)
         {
-            var invoice = FromMessage<Invoice>(args.message);
+            var invoice = FromMessage<Invoice>(args.request);
             _storage.SaveInvoice(invoice);
             return ToMessage(invoice.Id);
         }
