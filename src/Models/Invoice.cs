@@ -77,14 +77,11 @@ namespace Resto.Front.Api.NonfiscalInvoicesPrintingPlugin.Models
 		[Index("IX_Invoice_Date")]
 		public DateTime Date { get; private set; }
 
-		/// <summary>
-		/// Arguments are passed by position: taxId lands in OrderNumber and vatTaxId in SellerNip.
-		/// </summary>
 		internal static Invoice Create(string number, InvoiceType type,
-			string taxId, string organizationName, string address, string account, string vatTaxId,
+			string orderNumber, string organizationName, string address, string account, string sellerNip,
 			string document, DateTime date, List<InvoiceLine> lines)
-			=> new(number, type, taxId, organizationName, address,
-					account, vatTaxId, document, date, lines);
+			=> new(number, type, orderNumber, organizationName, address,
+					account, sellerNip, document, date, lines);
 
 		internal static Invoice Create(InvoiceData invoiceData, Document document, ChequeTask chequeTask)
 		{
