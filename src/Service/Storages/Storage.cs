@@ -103,7 +103,7 @@ namespace Resto.Front.Api.NonfiscalInvoicesPrintingPlugin.Service.Storages
 
                     if(invoice == null)
                     {
-                        PluginLog.FinishMethod(_log, $"invoice is null");
+                        PluginLog.FinishMethod(_log, "invoice is null");
                         return null;
                     }
 
